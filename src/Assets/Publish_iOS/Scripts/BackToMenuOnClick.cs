@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BackToMenuOnClick : MonoBehaviour {
+	
+    void OnClick() {
+        Levels.SelectLevel (0);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class CardSelectorInit : MonoBehaviour {
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+       
+    }
+}

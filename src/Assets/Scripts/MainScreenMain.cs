@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MainScreenMain : MonoBehaviour {
+	void Start () {
+	}
+	
+}

@@ -15,6 +15,7 @@ public class AppInfo {
 		SaveAnimalsFree,
 		SaveAnimalsFull,
 		LearnToRead,
+		AnimalSounds,
 		NOT_DEFINED
 	};
 
@@ -244,6 +245,7 @@ public class AppInfo {
 
 			AndroidJavaObject pm = jo.Call<AndroidJavaObject>("getPackageManager");
 			AndroidJavaObject intent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage", app.bundleId);
+			if (intent == null) throw new Exception("no launch intent");	// Android answers null for a package that is not installed
 			Debug.LogWarning ("App Installed! ->"+app.bundleId);
 			return true;
 		}

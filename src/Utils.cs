@@ -343,6 +343,16 @@ public static class Utils {
 		}
 	}
 	
+	// true once after the screen size differs from the saved one, which it then updates
+	public static bool IsScreenResolutionChanged(ref Vector2 savedResolution) {
+		Vector2 resolution = new Vector2(Screen.width, Screen.height);
+		if (resolution == savedResolution) {
+			return false;
+		}
+		savedResolution = resolution;
+		return true;
+	}
+
 	public static float StrToFloat(string value, float defaultValue = 0f)
 	{
 		float result;

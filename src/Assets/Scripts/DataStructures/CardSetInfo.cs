@@ -102,7 +102,7 @@ public class CardSetInfo
 			resourcePath = "zLearnToRead";
 			isDemoCardset = true;
 			autoStartAppId = AppInfo.ID.LearnToRead;
-			cardSet = null;
+			cardSet = new StudyCardInfo[] { new StudyCardInfo("zLearnToRead", "zLearnToRead") { demoCardInfo = new DemoCardInfo() { isDemoCard = true, demoAppId = AppInfo.ID.LearnToRead, demoResourcePath = "zLearnToRead" } } };
 			mainCardInfo = new StudyCardInfo("zLearnToRead", "zLearnToRead");
 			mainCardInfo.imageCopyright = new CopyrightInfo(string.Empty, string.Empty);
             break;

@@ -102,7 +102,7 @@ public static class Commands
 				if (button.ButtonVisible)
 				{
 					UILabel caption = go.GetComponentInChildren<UILabel>();
-					text.AppendLine("button " + Path(go) + ": " + (caption ? caption.text : texture && texture.mainTexture ? texture.mainTexture.name : ""));
+					text.AppendLine("button " + Path(go) + ": " + (caption ? caption.text.Replace("\n", " | ") : texture && texture.mainTexture ? texture.mainTexture.name : ""));
 				}
 			}
 			else if (!widget || !widget.enabled || widget.alpha < 0.01f || go.transform.parent && go.transform.parent.GetComponent<MyButton>())

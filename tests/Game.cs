@@ -17,12 +17,13 @@ public static class Game
 		Scenes.Register();
 	}
 
-	// level, freshly installed: no prefs, no other apps, no sign-in, English; before runs before the level loads
+	// level, freshly installed on a 1280x720 screen: no prefs, no other apps, no sign-in, English; before runs before the level loads
 	public static void Start(int level, string cardSet = null, Action before = null)
 	{
 		Host.Reset();
 		Host.Run(31f);	// the installed-apps check of AppInfo is kept for 30 s
 		Host.installedPackages.Clear();
+		Screen.SetResolution(1280, 720, true);
 		PlayerPrefs.DeleteAll();
 		Language.SwitchLanguage(LanguageCode.EN);
 		MyVkontakte.loggedIn = MyFacebook.loggedIn = false;
@@ -38,11 +39,13 @@ public static class Game
 		Host.LoadLevel(level);
 	}
 
+	// the example's commands; none may end in an exception
 	public static void Do(params string[] commands)
 	{
 		foreach (string command in commands)
 		{
 			Commands.Execute(command);
+			Assert.True(Host.exceptionCount == 0, Log.ToString());
 		}
 	}
 

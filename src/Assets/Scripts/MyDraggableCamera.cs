@@ -11,7 +11,7 @@ public class MyDraggableCamera : MonoBehaviour
 	public Vector2 currentMomentum;
 	public Vector2 currentSpeed;
 
-	const float springStrength = 8f;
+	const float springStrength = 13f;
 	const float momentumDamping = 9f;
 
 	Transform trans;

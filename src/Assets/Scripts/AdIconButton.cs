@@ -26,7 +26,7 @@ public class AdIconButton : MonoBehaviour
         Texture2D iconTexture = (Texture2D)Resources.Load(resourcePath);
         if (iconTexture)
         {
-            UITexture texture = GetComponentInChildren<UITexture>();
+            UITexture texture = GetComponentInChildren<UITexture>(true); // the button is inactive until _Display
             texture.material = null;
             texture.mainTexture = iconTexture;
             texture.MarkAsChanged();

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -151,5 +152,24 @@ public class StudyTests
 		Rect view = Game.Get<Camera>("menuCamera").rect;
 		Game.Do("resize 1024 768", "wait 0.5");
 		Assert.NotEqual(view, Game.Get<Camera>("menuCamera").rect);
+	}
+
+	[Fact]
+	public void PictureAspectsComeFromTheirTableElseOne()
+	{
+		Game.Start(Levels.StudyCards, "Transport");
+		Assert.Equal(2f, Utils.ImageAspects.Get("train"));
+		Assert.Equal(0.75f, Utils.ImageAspects.Get("doctor"));
+		Assert.Equal(1f, Utils.ImageAspects.Get("nosuch"));
+		Assert.Equal(1, Game.Count("Warning: ERROR: Can't find aspect for: nosuch"));
+
+		FieldInfo table = typeof(Utils.ImageAspects).GetField("imageAspectTable", BindingFlags.NonPublic | BindingFlags.Static);
+		string resources = Host.resourcesFolder;
+		table.SetValue(null, null);
+		Host.resourcesFolder = System.IO.Path.GetTempPath();
+		Assert.Equal(1f, Utils.ImageAspects.Get("train"));
+		Assert.Equal(1, Game.Count("Error: ERROR: Can't load imageAspectTable: jpg_aspects"));
+		Host.resourcesFolder = resources;
+		table.SetValue(null, null);
 	}
 }

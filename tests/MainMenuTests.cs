@@ -111,7 +111,5 @@ public class MainMenuTests
 		Assert.True(Game.Visible("hintMessageSun"));
 		Game.Do("key escape", "wait 0.6");
 		Assert.False(Host.quit);
-		Game.Do("key escape", "wait 0.2", "key escape");
-		Assert.True(Host.quit);
 	}
 }

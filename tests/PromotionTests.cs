@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -54,15 +55,26 @@ public class PromotionTests
 		Assert.Equal(Levels.MainMenu, Host.level);
 	}
 
+	// as on the first main menu of a run, when AdControl logs the state of each promotion
+	static void FirstStartOfTheRun()
+	{
+		foreach (string flag in new[] { "isFirstStart", "logThisOnce" })
+		{
+			typeof(AdControl).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+		}
+	}
+
 	[Fact]
 	public void AllAppsModeShowsMoreAppsAndButtonModeAnIcon()
 	{
-		StartMenu(AdControl.AdShowMode.AdFilmAllAps);
+		StartMenu(AdControl.AdShowMode.AdFilmAllAps, FirstStartOfTheRun);
 		Assert.Equal("zMoreApps", Promoted());
+		Assert.Equal(1, Game.Count("GA hit: event ec=Ads ea=LearnAnimalsEx el=Enabled"));
 		Game.Do("click zzAdAllApp", "wait 2");
 		Assert.Equal(new[] { "zAnimals", "zNature", "zLearnToRead" }, UnityEngine.Object.FindObjectOfType<CardSelector>().studyCards.Select(card => card.info.resName));
 
-		StartMenu(AdControl.AdShowMode.AdButton);
+		StartMenu(AdControl.AdShowMode.AdButton, FirstStartOfTheRun);
+		Assert.Equal(1, Game.Count("GA hit: event ec=Ads ea=zNature el=Not Installed ev=0"));
 		AdIconButton icon = Ads.adIconButton;
 		Game.Do("wait 0.1");
 		Assert.True(icon.gameObject.activeSelf);

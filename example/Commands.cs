@@ -99,10 +99,10 @@ public static class Commands
 			}
 			else if (button)
 			{
-				if (button.ButtonVisible)
+				UILabel caption = go.GetComponentInChildren<UILabel>();
+				if (button.ButtonVisible && (caption || texture && texture.mainTexture))
 				{
-					UILabel caption = go.GetComponentInChildren<UILabel>();
-					text.AppendLine("button " + Path(go) + ": " + (caption ? caption.text.Replace("\n", " | ") : texture && texture.mainTexture ? texture.mainTexture.name : ""));
+					text.AppendLine("button " + Path(go) + ": " + (caption ? caption.text.Replace("\n", " | ") : texture.mainTexture.name));
 				}
 			}
 			else if (!widget || !widget.enabled || widget.alpha < 0.01f || go.transform.parent && go.transform.parent.GetComponent<MyButton>())

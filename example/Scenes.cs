@@ -128,7 +128,7 @@ public static class Scenes
 		T stars = Add<T>(name, parent, 0f, -100f);
 		for (int i = 1; i <= 3; i++)
 		{
-			Add<UITexture>("star" + i, stars.transform);
+			Add<UITexture>("star" + i, stars.transform, 100f * (i - 2), 0f).transform.localScale = new Vector3(90f, 90f, 1f);
 		}
 		return stars;
 	}
@@ -318,7 +318,7 @@ public static class Scenes
 		BackToMenu(root);
 		LanguageSelectors(root);
 		Add<GALogScreen>("gaLogScreen", root).screenName = screenName;
-		Add<GALogScreenOnDestroy>("gaLogScreenOnDestroy", root).screenName = "MainMenu";
+		Add<GALogScreenOnDestroy>("gaLogScreenOnDestroy", root).screenName = screenName + ":Closed";
 	}
 
 	// ---------- level 5: the slide show, two card views, each seen by its own camera

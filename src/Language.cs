@@ -33,13 +33,18 @@ public static class Language
 	// the text of key (in section, if given); the key itself when there is none
 	public static string Get(string key, string section)
 	{
+		return Get(key, section, key);
+	}
+
+	public static string Get(string key, string section, string missing)
+	{
 		if (texts == null)
 		{
 			TextAsset file = Resources.Load("Languages/" + CurrentLanguage()) as TextAsset;
 			texts = file ? new DictionaryReader(file).ReadDictionary() : new Dictionary<string, string>();
 		}
 		string text;
-		return key != null && texts.TryGetValue(section == null ? key : section + "/" + key, out text) ? text : key;
+		return key != null && texts.TryGetValue(section == null ? key : section + "/" + key, out text) ? text : missing;
 	}
 
 	public static void SwitchLanguage(LanguageCode code)

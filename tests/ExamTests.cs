@@ -49,6 +49,7 @@ public class ExamTests
 		Assert.Equal(3, PlayerPrefs.GetInt("stars:Transport-EN"));
 		Game.Do("wait 1");
 		Assert.Equal(3, Exam.stars.GetComponentsInChildren<UITexture>().Count(star => star.mainTexture.name == "starFilled"));
+		Assert.Contains("label infoLabel: TRANSPORT", Commands.Show());
 
 		Transform balloons = GameObject.Find("balloons").transform;
 		Game.WaitFor(() => balloons.childCount > 0);

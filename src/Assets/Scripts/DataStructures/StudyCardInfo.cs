@@ -24,17 +24,13 @@ public class StudyCardInfo
 	// the card's name in the current language (section "Cards", by resName), else the given name or text key
 	public string name
 	{
-		get
-		{
-			string text = Language.Get(resName, "Cards");
-			return text != resName ? text : Language.Get(defaultName);
-		}
+		get { return Language.Get(resName, "Cards", null) ?? Language.Get(defaultName); }
 		set { defaultName = value; }
 	}
 
 	// a card is shown in the languages that name it
 	public bool IsCardAvailableForCurrentLanguage
 	{
-		get { return Language.Get(resName, "Cards") != resName; }
+		get { return Language.Get(resName, "Cards", null) != null; }
 	}
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 	{
 		internal string path;
 		public float length { get; internal set; }
-		internal AudioClip() { }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, length = (float)lengthSamples / frequency };
 	}
 
 	public class AudioSource : Behaviour
@@ -126,7 +124,7 @@ namespace UnityEngine
 		public int height { get; internal set; }
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGBA32 = 4 }
 
 	// real pixels, row by row from the bottom, allocated when first used
 	public class Texture2D : Texture
@@ -153,7 +151,6 @@ namespace UnityEngine
 	}
 
 	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class SerializeField : Attribute { }
 	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	public sealed class RequireComponent : Attribute
 	{

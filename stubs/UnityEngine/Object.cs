@@ -142,7 +142,6 @@ namespace UnityEngine
 		internal List<Component> comps = new List<Component>();
 		internal bool self = true, prefab, keep;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;

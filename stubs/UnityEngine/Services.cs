@@ -48,7 +48,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => Host.keysNow.Contains(key);
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { WindowsPlayer = 2, Android = 11 }
 	public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 
 	public static class Application
@@ -102,7 +102,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => Set(key, "f:", value.ToString("R", inv));
 		public static void SetString(string key, string value) => Set(key, "s:", value);
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
 		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save()
 		{

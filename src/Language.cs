@@ -30,12 +30,12 @@ public static class Language
 		return Get(key, null);
 	}
 
-	// the text of key (in section, if given); the key itself when there is none
 	public static string Get(string key, string section)
 	{
 		return Get(key, section, key);
 	}
 
+	// the text of key (in section, if given), else missing
 	public static string Get(string key, string section, string missing)
 	{
 		if (texts == null)

@@ -82,7 +82,7 @@ public static class Commands
 		}
 	}
 
-	// the level, then each visible main menu item, button, label, texture and sprite, by its path below the UI root
+	// the level, then each main menu item in view, button, label, texture and sprite, by its path below the UI root
 	public static string Show()
 	{
 		StringBuilder text = new StringBuilder("level " + Host.level + " (" + AppInfo.LongAppNameStr + ")\n");
@@ -95,7 +95,10 @@ public static class Commands
 			MainMenuItem item = go.GetComponent<MainMenuItem>();
 			if (item)
 			{
-				text.AppendLine("item " + Path(go) + ": " + item.cardSetInfo.name);
+				if (InView(item))
+				{
+					text.AppendLine("item " + Path(go) + ": " + item.cardSetInfo.name);
+				}
 			}
 			else if (button)
 			{
@@ -142,6 +145,19 @@ public static class Commands
 			}
 		}
 		return true;
+	}
+
+	// a part of the main menu item is inside the view of the camera that it drags
+	static bool InView(MainMenuItem item)
+	{
+		Camera camera = item.GetComponent<MyDragCamera>().draggableCamera.GetComponent<Camera>();
+		float left = camera.rect.x * Screen.width, right = left + camera.rect.width * Screen.width;
+		return item.GetComponentsInChildren<UIWidget>().Any(widget =>
+		{
+			Vector3 half = new Vector3(widget.transform.lossyScale.x / 2f, 0f, 0f);
+			return camera.WorldToScreenPoint(widget.transform.position + half).x > left
+				&& camera.WorldToScreenPoint(widget.transform.position - half).x < right;
+		});
 	}
 
 	static string Path(GameObject go)

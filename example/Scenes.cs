@@ -133,6 +133,16 @@ public static class Scenes
 		return stars;
 	}
 
+	// a child of a scaled widget kept in pixels, as an NGUI 2 scene keeps it: the inverse of its parent's scale
+	static T InPixels<T>(T child) where T : Component
+	{
+		Transform t = child.transform;
+		Vector3 scale = t.parent.localScale;
+		t.localScale = new Vector3(1f / scale.x, 1f / scale.y, 1f);
+		t.localPosition = new Vector3(t.localPosition.x / scale.x, t.localPosition.y / scale.y, 0f);
+		return child;
+	}
+
 	static void LanguageSelectors(Transform root)
 	{
 		foreach (LanguageCode code in Enum.GetValues(typeof(LanguageCode)))
@@ -173,7 +183,7 @@ public static class Scenes
 		foreach (string set in humanSets)
 		{
 			MainMenuItem item = MenuItem(Texture(set, grid.transform, set + "/" + set, 280f).gameObject, set, labelHint, dragCamera);
-			LittleStars stars = Stars<LittleStars>("stars", item.transform);
+			LittleStars stars = InPixels(Stars<LittleStars>("stars", item.transform));
 			stars.mainMenuItem = item;
 			stars.imageStarEmpty = Load<Texture2D>("Common/starEmpty");
 			stars.imageStarFilled = Load<Texture2D>("Common/starFilled");
@@ -194,7 +204,7 @@ public static class Scenes
 		adCard.AddComponent<UITexture>().transform.localScale = new Vector3(280f, 280f, 1f);
 		AdCard card = adCard.AddComponent<AdCard>();
 		card.mainMenuItem = MenuItem(adCard, string.Empty, labelHint, dragCamera);
-		card.hint = Label("hint", adCard.transform, Language.Get("DOWNLOAD"), -100f).gameObject;
+		card.hint = InPixels(Label("hint", adCard.transform, Language.Get("DOWNLOAD"), -100f)).gameObject;
 		adControl.adCardPrefab = card;
 		adControl.adIconButton = Add<AdIconButton>("adIconButton", root, 500f, 250f);
 		adControl.adIconButton.gameObject.AddComponent<Animator>();

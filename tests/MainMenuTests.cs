@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,17 +24,25 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void ADragScrollsTheMenuAndComingBackRestoresIt()
+	public void ADragPastTheLastItemSpringsBackInsideTheSetsAndComingBackRestoresIt()
 	{
 		Game.Start(Levels.MainMenu);
-		Transform camera = GameObject.Find("menuCamera").transform;
-		Game.Do("wait 1", "drag Transport -500", "wait 2");
-		float scrolled = camera.localPosition.x;
-		Assert.True(scrolled > 300f, "scrolled to " + scrolled);
+		Game.Do("wait 1", "drag Transport -5000", "wait 2");
+		float scrolled = GameObject.Find("menuCamera").transform.localPosition.x;
+		string shown = Items();
+		Assert.Contains("item grid/Buildings: Buildings", shown);
+		Assert.DoesNotContain("item grid/Transport", shown);
 
 		Game.Do("click Buildings", "wait 0.5", "click buttonBack", "wait 1");
 		Assert.Equal(Levels.MainMenu, Host.level);
 		Assert.Equal(scrolled, GameObject.Find("menuCamera").transform.localPosition.x, 1);
+		Assert.Equal(shown, Items());
+	}
+
+	// the sets that show lists: those in the menu's view (the fixed ad alternates each start)
+	static string Items()
+	{
+		return string.Join("\n", Commands.Show().Split('\n').Where(line => line.StartsWith("item ") && !line.Contains("/ad")));
 	}
 
 	[Fact]

@@ -114,7 +114,7 @@ public static class Utils {
 			return mGlobalVolume;
 		}
 		set {
-			if (mGlobalVolume != value) {
+			if (soundVolume != value) {
 				mLoaded = true;
 				mGlobalVolume = value;
 				PlayerPrefs.SetFloat("Sound", value);

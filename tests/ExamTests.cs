@@ -91,6 +91,32 @@ public class ExamTests
 		Assert.Equal("Professions", Exam.screenCards[Exam.rightScreenCardIndex].info.resName);
 	}
 
+	// a set with fewer cards than the exam shows: the other cards repeat, the right one shows once while others exist
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(4)]
+	public void ASetWithFewCardsStillAsksForEachOfThem(int cards)
+	{
+		StudyCardInfo[] transport = StudyCards.humanTransport;
+		try
+		{
+			Game.Start(Levels.Exam, "Transport", () => StudyCards.humanTransport = transport.Take(cards).ToArray());
+			for (int q = 0; q < cards; q++)
+			{
+				Game.WaitFor(() => Game.Count("sound: Common/EN/Exam/Question") > q);
+				string right = Exam.screenCards[Exam.rightScreenCardIndex].info.resName;
+				Assert.Equal(cards > 1 ? 1 : 4, Exam.screenCards.Count(card => card.info.resName == right));
+				Answer(q, 0);
+			}
+			Game.WaitFor(() => PlayerPrefs.HasKey("stars:Transport-EN"));
+		}
+		finally
+		{
+			StudyCards.humanTransport = transport;
+		}
+	}
+
 	[Fact]
 	public void TheQuestionIsRepeatedAfterRepeatQuestionSecs()
 	{

@@ -140,12 +140,14 @@ public class StudyTests
 	public void AfterAResizeTheCardsAndLayoutFitTheScreen()
 	{
 		Game.Start(Levels.StudyCards, "Transport");
+		Transform panel = new GameObject("panel").transform;
+		Game.Get<TransformResizer>("bottomPanel").target = panel;
 		Game.Do("wait 2", "resize 1024 768", "wait 2");
 		Assert.Equal(960f, Selector.uiGrid.cellWidth);
 		Assert.Equal(new Vector3(960f, 640f, 1f), Selector.studyCards[0].image.transform.localScale);
 		Assert.Equal(960f, Selector.studyCards[1].transform.localPosition.x);
 		Assert.Equal(new Vector3(1024f, 768f, 0f), Game.Get<BoxCollider>("cards").size);
-		Assert.Equal(111f, Game.Get<Transform>("bottomPanel").localScale.x);
+		Assert.Equal(111f, panel.localScale.x);
 
 		Game.Start(Levels.MainMenu);
 		Game.Do("wait 1");

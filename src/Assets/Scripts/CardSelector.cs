@@ -224,14 +224,14 @@ public class CardSelector : MonoBehaviour
         lab.Visible = true;
 
         bool hasCopyRight = false;
-        switch (selectedCard.info.imageCopyright.license)
+        switch (card.info.imageCopyright.license)
         {
             case null:
             case "":
                 hasCopyRight = false;
                 break;
             default:
-                hasCopyRight = !selectedCard.info.imageCopyright.license.StartsWith("CC0");
+                hasCopyRight = !card.info.imageCopyright.license.StartsWith("CC0");
                 break;
         };
         buttonCopyright.ButtonVisible = hasCopyRight;

@@ -29,7 +29,7 @@ public class TransformResizer : MonoBehaviour {
 				newScaleX = minScaleX + (maxScaleX - minScaleX) * (aspect - minScreenAspect) / (maxScreenAspect - minScreenAspect);
 			}
 			
-			transform.localScale = new Vector3(newScaleX, transform.localScale.y, transform.localScale.z);
+			target.localScale = new Vector3(newScaleX, target.localScale.y, target.localScale.z);
 		} else {
 			Debug.LogError("Invalid arguments for ApplyScaleX()");
 		}

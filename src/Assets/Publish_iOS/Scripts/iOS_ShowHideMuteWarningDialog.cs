@@ -11,7 +11,7 @@ public class iOS_ShowHideMuteWarningDialog : MonoBehaviour {
         muteDetector.onMuteSwitchChanged.AddListener(ShowHideMuteSwitchWarning);
 	}
     
-    void Destroy() {
+    void OnDestroy() {
         muteDetector.onMuteSwitchChanged.RemoveListener(ShowHideMuteSwitchWarning);        
     }
     

@@ -44,7 +44,7 @@ public class BalloonExploder : MonoBehaviour {
 			balloon.moveAndDie = false;
 			explosionObj.gameObject.SetActive(true);
 			// Adjust size of the explosion to the size of the balloon
-			my_applyParticlesScale(balloon.size / 50f);
+			my_applyParticlesScale(explosionObj.gameObject, balloon.size / 50f);
 			// Move effect into given point
 			explosionObj.transform.localPosition = explosionPoint.localPosition;
 			explosionObj.transform.localRotation = explosionPoint.localRotation;
@@ -52,27 +52,27 @@ public class BalloonExploder : MonoBehaviour {
 			explosionObj.transform.localScale *= balloon.size / 50f;
 			Utils.PlaySound(ex.explosionSound, 1f, 1f, GetComponent<AudioSource>());
 			// Play particle effect and destoy game object when done
-			StartCoroutine(AutoDestroyMe(explosionObj.duration));
+			StartCoroutine(AutoDestroyMe(explosionObj.duration, explosionObj.gameObject));
 		} else {
 			Debug.LogError("BalloonExploder Error: explosion == null");
 		}
 	}
 
-	IEnumerator AutoDestroyMe(float seconds) {
+	IEnumerator AutoDestroyMe(float seconds, GameObject explosion) {
 		// Wait until particle effect is played
 		yield return new WaitForSeconds(seconds);
 		Debug.Log("Exploded.");
 		if(doNotDie) {
 			balloon.ShowHide(true);
+			Destroy(explosion);
 		} else {
 			Destroy(gameObject);
 		}
 	}
 
-	void my_applyParticlesScale (float scalingValue) {
+	void my_applyParticlesScale (GameObject tmp, float scalingValue) {
 
 		// get all particle systems in gameobject and children
-		GameObject tmp = gameObject;
 		ParticleSystem[] systems = tmp.GetComponentsInChildren<ParticleSystem>(true);
 
 		// update particles values

@@ -162,11 +162,12 @@ public class Exam : MonoBehaviour {
 		bool resunique;
 		do {
 			index = Random.Range(0, examCardInfos.Count);
-			resunique = index != currentExamCardInfoIndex && index != ignoreExamCardIndex || examCardInfos.Count < 2;
+			resunique = index != currentExamCardInfoIndex && index != ignoreExamCardIndex || examCardInfos.Count <= screenCards.Length;
 			if(!resunique) {
 				continue;
 			}
 			studyCardInfo = examCardInfos[index];
+			if(examCardInfos.Count < 2) { break; }
 			if(studyCardInfo.resName == examCardInfos[currentExamCardInfoIndex].resName) {
 				resunique = false; continue;
 			}
@@ -400,7 +401,7 @@ public class Exam : MonoBehaviour {
 				}
 			}
 
-			stars.HideStars(false);
+			if(stars) { stars.HideStars(false); }
 
 			SetLongTapBackButton(false);
 			Screen.sleepTimeout = SleepTimeout.SystemSetting;

@@ -30,6 +30,7 @@ public class LittleStars : MonoBehaviour {
 
 	public void DisplayStars(string cardSetId) {
 		this.cardSetId = cardSetId;
+		DisplayStars();
 	}
 
 	public void DisplayStars() {

@@ -148,7 +148,7 @@ public partial class StudyCards
 
 		if (AdControl.IsAdEnabledForStudyCard(AppInfo.ID.LearnToRead))
 		{
-			list.Add(new StudyCardInfo() { name = "APPNAME:SaveAnimals", resName = "zLearnToRead", imageCopyright = new CopyrightInfo(),
+			list.Add(new StudyCardInfo() { name = "APPNAME:LearnToRead", resName = "zLearnToRead", imageCopyright = new CopyrightInfo(),
 				demoCardInfo = new DemoCardInfo() { isDemoCard = true, demoMessageKind = DemoCardInfo.MessageKind.msgNone, demoAppId = AppInfo.ID.LearnToRead, demoResourcePath = "zMoreApps" },
 				scaleFactor = new Vector3(0.0f, 0.08f, 0.77f)
 			});

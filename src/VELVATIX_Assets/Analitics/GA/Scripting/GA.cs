@@ -109,9 +109,6 @@ public static class GA
         if (!string.IsNullOrEmpty(content_LinkName))
             param += "%26utm_content%3D" + content_LinkName; // где стоит эта кнопка
 
-        if (!string.IsNullOrEmpty(content_LinkName))
-            param += "%26utm_content%3D" + content_LinkName; // где стоит эта кнопка
-
 		if (!string.IsNullOrEmpty(keyword))
             param += "%26utm_term%3D" + keyword;
 		else

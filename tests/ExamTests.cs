@@ -91,7 +91,7 @@ public class ExamTests
 		Assert.Equal("Professions", Exam.screenCards[Exam.rightScreenCardIndex].info.resName);
 	}
 
-	// a set with fewer cards than the exam shows: the other cards repeat, the right one shows once while others exist
+	// a set with no more cards than the exam shows: the other cards may repeat, the right one shows once while others exist
 	[Theory]
 	[InlineData(1)]
 	[InlineData(2)]

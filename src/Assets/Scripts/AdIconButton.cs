@@ -67,7 +67,7 @@ public class AdIconButton : MonoBehaviour
 			Params.Put("CameraPosX", myDragCamera.draggableCamera.GetComponent<Camera>().transform.localPosition.x);
 		}
 
-        Levels.SelectLevel(1);
+        Levels.SelectLevel(Levels.StudyCards);
     }
 
 }

@@ -164,7 +164,7 @@ public class CardSelector : MonoBehaviour
             {
                 AppInfo.Get(currentCardSetInfo.autoStartAppId).StartAppIfInstalled();
                 Params.Delete("CameraPosX");
-                Levels.SelectLevel(0);
+                Levels.SelectLevel(Levels.MainMenu);
                 return;
             }
         }
@@ -683,7 +683,7 @@ public class CardSelector : MonoBehaviour
         {
             yield return 0;
         }
-        Levels.SelectLevel(2);
+        Levels.SelectLevel(Levels.Exam);
     }
 
     void OnButtonExamClick()
@@ -721,7 +721,7 @@ public class CardSelector : MonoBehaviour
         {
             Params.Put("CurrentResName", string.Empty);
         }
-        Levels.SelectLevel(5);
+        Levels.SelectLevel(Levels.SlideShow);
     }
 
     void OnShowLongPressHintClick()
@@ -739,7 +739,7 @@ public class CardSelector : MonoBehaviour
             if (selectedCard.info.demoCardInfo.demoAppInfo.isAppInstalled || Application.platform == RuntimePlatform.WindowsPlayer)
             {
                 selectedCard.info.demoCardInfo.demoAppInfo.StartAppIfInstalled();
-                Levels.SelectLevel(0);
+                Levels.SelectLevel(Levels.MainMenu);
             }
             else
             {
@@ -777,6 +777,6 @@ public class CardSelector : MonoBehaviour
         {
             AdControl.DisableAdForCardset(currentCardSetInfo, selectedCard);
         }
-        Levels.SelectLevel(0);
+        Levels.SelectLevel(Levels.MainMenu);
     }
 }

@@ -127,7 +127,7 @@ public class MainMenuItem : MonoBehaviour {
 			yield return 0;
 		};
 		
-		Levels.SelectLevel (1);
+		Levels.SelectLevel (Levels.StudyCards);
     }
 	
     void LateUpdate() {

@@ -56,13 +56,13 @@ public class MainScreenInit : MonoBehaviour {
 		if (cam && cam.GetComponent<Camera>()) {
 			Params.Put("CameraPosX", cam.GetComponent<Camera>().transform.localPosition.x);
 		}
-		Levels.SelectLevel (3);
+		Levels.SelectLevel (Levels.About);
 	}
 	
 	void OnButtonLanguageClick() {
 		if (cam && cam.GetComponent<Camera>()) {
 			Params.Put("CameraPosX", cam.GetComponent<Camera>().transform.localPosition.x);
 		}
-		Levels.SelectLevel (4);
+		Levels.SelectLevel (Levels.Settings);
 	}
 }

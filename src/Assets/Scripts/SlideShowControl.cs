@@ -134,7 +134,7 @@ public class SlideShowControl : MonoBehaviour {
 
     private void ExitLevel() {
 		cardViewA.Unload();
-        Levels.SelectLevel (0);
+        Levels.SelectLevel (Levels.MainMenu);
     }
 	
 	private void OnCardClicked() {

@@ -3,6 +3,6 @@ using UnityEngine;
 public class BackToMenuOnClick : MonoBehaviour {
 	
     void OnClick() {
-        Levels.SelectLevel (0);
+        Levels.SelectLevel (Levels.MainMenu);
     }
 }

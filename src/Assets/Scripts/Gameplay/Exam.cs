@@ -420,11 +420,11 @@ public class Exam : MonoBehaviour {
 					objSocialNetwork.gameObject.SetActive(true);
 				} else {
 					yield return new WaitForSeconds(2f);
-					Levels.SelectLevel(0);
+					Levels.SelectLevel(Levels.MainMenu);
 				}		
 			} else {
 				yield return new WaitForSeconds(2f);
-				Levels.SelectLevel(0);
+				Levels.SelectLevel(Levels.MainMenu);
 			}
 		}
 	}//~PlayExamCards
@@ -479,7 +479,7 @@ public class Exam : MonoBehaviour {
 	int _lastRightIdx = -1;
 
 	void OnBackLongClick() {
-		Levels.SelectLevel(0);
+		Levels.SelectLevel(Levels.MainMenu);
 	}
 
 	void OnBackClick() {

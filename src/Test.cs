@@ -9,10 +9,10 @@ public class Test : MonoBehaviour {
 		// Scale it our 
 		texture = Image.scaleTexture(texture, 300,169);
 		uiTexture.mainTexture = texture;
-		uiTextureScallingPatch(uiTexture);
+		uiTextureScalingPatch(uiTexture);
 	}
 
-	void uiTextureScallingPatch(UITexture uiTexture)
+	void uiTextureScalingPatch(UITexture uiTexture)
 	{
 	// Make the final texture POT
 		Texture2D original = (Texture2D)uiTexture.mainTexture;

@@ -30,7 +30,7 @@ public class CardSelector : MonoBehaviour
     MyDraggableCamera dc;
     bool isCardDragged = false;
     Transform trans;
-    int savedCsvi = -1;
+    int savedCvci = -1;
     bool forward = true;
     StudyCard lastPlayedCard;
     CardSetInfo currentCardSetInfo = null;
@@ -316,14 +316,14 @@ public class CardSelector : MonoBehaviour
         return unloaded;
     }
 
-    int idleLoadCardsCouner = 0;
+    int idleLoadCardsCounter = 0;
     void LoadUnloadImages(int cvci)
     {
         int cvcf = Mathf.RoundToInt(GetCurrentViewCenterFactor(trans.localPosition) * 100);
-        if (cvci != savedCsvi)
+        if (cvci != savedCvci)
         {
-            forward = cvci > savedCsvi;
-            savedCsvi = cvci;
+            forward = cvci > savedCvci;
+            savedCvci = cvci;
             Debug.Log("forward=" + forward);
         }
 
@@ -368,7 +368,7 @@ public class CardSelector : MonoBehaviour
         }
         if (imagesLoaded) imagesUnloaded = imagesUnloaded || CleanupUnused(minLoadIdx, maxLoadIdx);
         // если не загрузили и камера остановилась, загружаем и выгружаем
-        if (cvcf == 0 && !imagesLoaded && CheckIdle(ref idleLoadCardsCouner, IDLE_FRAME_COUNT))
+        if (cvcf == 0 && !imagesLoaded && CheckIdle(ref idleLoadCardsCounter, IDLE_FRAME_COUNT))
         {
             if (Mathf.Abs(dc.currentSpeed.magnitude) < 1f)
             {

@@ -47,9 +47,9 @@ public class MyViewPort : MonoBehaviour {
 			{
                mCam.orthographicSize = newHeight;
             } else {
-				float newManualWidth = topLeftScreenPos.y - bottomRightScreenPos.y;
-				if (dragCam && mRoot && newManualWidth > 0) {
-					dragCam.scale.x = (mRoot.manualHeight / newManualWidth) / mRoot.pixelSizeAdjustment;
+				float newManualHeight = topLeftScreenPos.y - bottomRightScreenPos.y;
+				if (dragCam && mRoot && newManualHeight > 0) {
+					dragCam.scale.x = (mRoot.manualHeight / newManualHeight) / mRoot.pixelSizeAdjustment;
 				}
 			}
 		}

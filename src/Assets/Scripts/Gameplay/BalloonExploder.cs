@@ -44,7 +44,7 @@ public class BalloonExploder : MonoBehaviour {
 			balloon.moveAndDie = false;
 			explosionObj.gameObject.SetActive(true);
 			// Adjust size of the explosion to the size of the balloon
-			my_applyParticlesScale(explosionObj.gameObject, balloon.size / 50f);
+			ApplyParticlesScale(explosionObj.gameObject, balloon.size / 50f);
 			// Move effect into given point
 			explosionObj.transform.localPosition = explosionPoint.localPosition;
 			explosionObj.transform.localRotation = explosionPoint.localRotation;
@@ -70,25 +70,25 @@ public class BalloonExploder : MonoBehaviour {
 		}
 	}
 
-	void my_applyParticlesScale (GameObject tmp, float scalingValue) {
+	void ApplyParticlesScale (GameObject explosion, float scalingValue) {
 
 		// get all particle systems in gameobject and children
-		ParticleSystem[] systems = tmp.GetComponentsInChildren<ParticleSystem>(true);
+		ParticleSystem[] systems = explosion.GetComponentsInChildren<ParticleSystem>(true);
 
 		// update particles values
 		foreach( ParticleSystem system in systems ) {
-			my_ScaleParticleValues(system, scalingValue);
+			ScaleParticleValues(system, scalingValue);
 		}
 
 		// update lights
-		Light[] lights = tmp.GetComponentsInChildren<Light>();
+		Light[] lights = explosion.GetComponentsInChildren<Light>();
 		foreach (Light light in lights) {
 			light.range *= scalingValue;
 			light.transform.localPosition *= scalingValue;
 		}
 	}
 
-	void my_ScaleParticleValues (ParticleSystem ps, float scalingValue) {
+	void ScaleParticleValues (ParticleSystem ps, float scalingValue) {
 
 		// basic modifiers
 		ps.startSize *= scalingValue;

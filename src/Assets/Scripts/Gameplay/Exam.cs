@@ -189,9 +189,9 @@ public class Exam : MonoBehaviour {
 		return studyCardInfo;
 	}
 	
-	void LoadStadyCard(int screenCardIdx, int rightScreenCardIdx) {
+	void LoadStudyCard(int screenCardIdx, int rightScreenCardIdx) {
 		
-		Debug.Log("LoadStadyCard:  screenCardIdx=" + screenCardIdx + " rightScreenCardIdx=" + rightScreenCardIdx);
+		Debug.Log("LoadStudyCard:  screenCardIdx=" + screenCardIdx + " rightScreenCardIdx=" + rightScreenCardIdx);
 		
 		if(screenCards[screenCardIdx].isLoaded) {
 			Debug.LogError("Card is loaded!");
@@ -238,7 +238,7 @@ public class Exam : MonoBehaviour {
 			ignoreScreenCardIndex = -1;
 			for(int i = 0; i < screenCards.Length; ++i) {
 				if(!screenCards[i].isLoaded) {
-					LoadStadyCard(i, rightScreenCardIndex);
+					LoadStudyCard(i, rightScreenCardIndex);
 				}
 			}
 
@@ -334,7 +334,7 @@ public class Exam : MonoBehaviour {
 			{			
 				for(int i = 0; i < screenCards.Length; ++i) {
 					if(i != rightScreenCardIndex) {
-						LoadStadyCard(i, nextRightScreenCardIndex);
+						LoadStudyCard(i, nextRightScreenCardIndex);
 						yield return 0;
 					}
 				}

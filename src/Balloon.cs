@@ -41,16 +41,16 @@ public class Balloon : MonoBehaviour {
             if (adjust < 0.1) adjust = 1;
 
 
-            float scale = ((float)Screen.height * adjust * size / 100) / spriteTrans.localScale.y;
+            float scale = (Screen.height * adjust * size / 100) / spriteTrans.localScale.y;
             trans.localScale = new Vector3(scale, scale, 1);
             trans.localPosition = new Vector3(trans.localPosition.x, trans.localPosition.y, -size / 100);
         }
 
         if (moveAndDie) {
-            trans.localPosition = new Vector3(trans.localPosition.x, trans.localPosition.y + (float)Screen.height * speed * adjust / 100 * Time.deltaTime, trans.localPosition.z);
+            trans.localPosition = new Vector3(trans.localPosition.x, trans.localPosition.y + Screen.height * speed * adjust / 100 * Time.deltaTime, trans.localPosition.z);
 
             float adjust1 = UIRoot.GetPixelSizeAdjustment(gameObject);
-            float dMaxY = ((float)Screen.height * adjust1 / 2 + trans.localPosition.y) - spriteTrans.localScale.y * trans.localScale.y;	// Bottom point
+            float dMaxY = (Screen.height * adjust1 / 2 + trans.localPosition.y) - spriteTrans.localScale.y * trans.localScale.y;	// Bottom point
 
             if (dMaxY > Screen.height * adjust1 * 1.1f)
                 Destroy(gameObject);

@@ -3,11 +3,11 @@ using UnityEngine;
 public class Image : MonoBehaviour {
 
 	public static Texture2D scaleTexture(Texture2D oldTexture, int width, int height) {
-		Color[] oldColors = (Color[])oldTexture.GetPixels();
+		Color[] oldColors = oldTexture.GetPixels();
 		Color[] newColors = new Color[width*height];
 		
-		float scaleWidth = 1.0f / ((float)width / (float)(oldTexture.width-1));
-		float scaleHeight = 1.0f / ((float)height / (float)(oldTexture.height-1));
+		float scaleWidth = 1.0f / ((float)width / (oldTexture.width-1));
+		float scaleHeight = 1.0f / ((float)height / (oldTexture.height-1));
 		int pixelsOldRowOffset = oldTexture.width;
 		int pixelsRowOffset = width;
 		

@@ -63,7 +63,7 @@ public partial class StudyCards
 	{		
 		List<StudyCardInfo> list = new List<StudyCardInfo>();
 		
-		if (AppInfo.Id != AppInfo.ID.LearnAnimalsEx && (int)AppInfo.Id != (int)AppInfo.ID.LearnAnimalsFree)
+		if (AppInfo.Id != AppInfo.ID.LearnAnimalsEx && AppInfo.Id != AppInfo.ID.LearnAnimalsFree)
 		{
 			if (AppInfo.IsFullVersion)
 			{

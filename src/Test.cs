@@ -33,7 +33,7 @@ public class Test : MonoBehaviour {
 		}
 		newTexture.Apply();
 		uiTexture.mainTexture = newTexture;
-		uiTexture.uvRect = new Rect(1, 1, (float)width / (float)pt, (float)height / (float)pt);
+		uiTexture.uvRect = new Rect(1, 1, (float)width / pt, (float)height / pt);
 		uiTexture.MakePixelPerfect();
 	}
 }

@@ -259,7 +259,7 @@ debugMode = DebugMode.None;
 			return null; // we can't display card WITHOUT StudyCards !!!
 		}
 
-		AdCard card = GameObject.Instantiate(adCardPrefab) as AdCard;
+		AdCard card = GameObject.Instantiate(adCardPrefab);
 		card.name = objName;
 		card.transform.parent = transform;
 		card.transform.localScale = new Vector3(1, 1, 1);
@@ -270,7 +270,7 @@ debugMode = DebugMode.None;
 
 	AdCard DisplayAdCard(AdInfo adInfo, string objName) // inited by AdInfo-List
     {
-		AdCard card = GameObject.Instantiate(adCardPrefab) as AdCard;
+		AdCard card = GameObject.Instantiate(adCardPrefab);
 		card.name = objName;
         card.transform.parent = transform;
         card.transform.localScale = new Vector3(1, 1, 1);

@@ -265,7 +265,7 @@ public class CardSelector : MonoBehaviour
 
     public StudyCard CreateStudyCard(string resPath, StudyCardInfo info, bool loadNow, bool isExamCard)
     {
-        StudyCard card = (StudyCard)Instantiate(studyCardPrefub);
+        StudyCard card = Instantiate(studyCardPrefub);
         if (card)
         {
             int newChildIndex = uiGrid.transform.childCount;

@@ -35,7 +35,7 @@ public class BalloonExploder : MonoBehaviour {
 	}
 
 	void Explode(Explosion ex) {
-		ParticleSystem explosionObj = Instantiate(ex.explosion) as ParticleSystem;
+		ParticleSystem explosionObj = Instantiate(ex.explosion);
 		if(explosionObj && explosionPoint) {
 			Debug.Log("Exploding...");
 			// Set parent first to save its local position

@@ -41,7 +41,7 @@ public class BalloonGenerator : MonoBehaviour {
 				float yStart = -Screen.height * adj / 2f;
 				float randX = UnityEngine.Random.Range(-Screen.width * adj / 2f, Screen.width * adj / 2f);
 				
-				Balloon balloon = Instantiate(balloonPrefab) as Balloon;
+				Balloon balloon = Instantiate(balloonPrefab);
 				balloon.name = "Balloon_" + balloonCount++;
 				
 				balloon.transform.parent = transform;
